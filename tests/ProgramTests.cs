@@ -13,16 +13,20 @@ public class ProgramTests
 	const string program = "RealTotalCopy";
 	readonly string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
 
-	public ProgramTests()
+	static ProgramTests()
 	{
-		Directory.CreateDirectory(Path.Combine(dir, "C:", program));
-		Directory.CreateDirectory(Path.Combine(dir, "Desktop"));
-		foreach (string file in new[] { program + ".exe", program + "ClientsSpeed.exe" })
-			File.WriteAllText(Path.Combine(dir, file), "placeholder for " + file);
-		Environment.CurrentDirectory = dir;
-		Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", Path.Combine(dir, "Desktop"));
 		string stubs = Path.GetFullPath(AppDomain.CurrentDomain.BaseDirectory + "/../../../../stubs");
 		Environment.SetEnvironmentVariable("PATH", stubs + ":" + Environment.GetEnvironmentVariable("PATH"));
+	}
+
+	public ProgramTests()
+	{
+		Directory.CreateDirectory(Under("C:", program));
+		Directory.CreateDirectory(Under("Desktop"));
+		foreach (string file in new[] { program + ".exe", program + "ClientsSpeed.exe" })
+			File.WriteAllText(Under(file), "placeholder for " + file);
+		Environment.CurrentDirectory = dir;
+		Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", Under("Desktop"));
 	}
 
 	// The first box gets the answer, every later one OK.
