@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -46,8 +47,8 @@ public class ProgramTests
 				}
 		};
 		timer.Start();
-		form.GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
-		timer.Dispose();
+		try { form.GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null); }
+		finally { timer.Dispose(); }
 		return captions;
 	}
 
@@ -86,6 +87,23 @@ public class ProgramTests
 		Assert.Equal(new[] { "Uninstall", "" }, Run(typeof(Uninstall.Form1), DialogResult.Yes));
 		Assert.False(Directory.Exists(Under("C:", program)));
 		Assert.StartsWith("/s ", File.ReadAllText(Under("regedit.log")));
+	}
+
+	// chattr +i keeps even root, as the tests run, from writing into the folder standing in for
+	// drive C:, as a standard user can't write at the drive root.
+	[Fact]
+	public void UninstallWithoutWriteAccessToTheDriveRootStillCallsRegedit()
+	{
+		Process.Start("chattr", "+i " + Under("C:")).WaitForExit();
+		try
+		{
+			Assert.Equal(new[] { "Uninstall", "" }, Run(typeof(Uninstall.Form1), DialogResult.Yes));
+			Assert.StartsWith("/s ", File.ReadAllText(Under("regedit.log")));
+		}
+		finally
+		{
+			Process.Start("chattr", "-i " + Under("C:")).WaitForExit();
+		}
 	}
 
 	[Fact]

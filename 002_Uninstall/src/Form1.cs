@@ -95,7 +95,8 @@ namespace Uninstall
 
 
 				//Registry
-				StreamWriter reg=new StreamWriter("C:\\"+program+".reg",false);
+				// The script goes to the temp folder: unlike the drive root, a standard user can write there.
+				StreamWriter reg=new StreamWriter(Path.GetTempPath()+program+".reg",false);
 				// Regedit requires this header on the first line to accept the file as a registry
 				// script.
 				reg.WriteLine("REGEDIT4");
@@ -111,7 +112,7 @@ namespace Uninstall
 				// Closing flushes the file so regedit reads the complete script.
 				reg.Close();
 
-				Process start=Process.Start("regedit.exe","/s C:\\"+program+".reg");
+				Process start=Process.Start("regedit.exe","/s \""+Path.GetTempPath()+program+".reg\"");
 
 				try{start.WaitForExit();}
 				catch(Exception mess)
@@ -121,7 +122,7 @@ namespace Uninstall
 
 				// This deletion comes after the wait for regedit to exit, because regedit reads
 				// this file until then.
-				File.Delete("C:\\"+program+".reg");
+				File.Delete(Path.GetTempPath()+program+".reg");
 
 				MessageBox.Show("Uninstall complete!");
 
