@@ -115,9 +115,9 @@ namespace Install
 				string myProg = "regedit.exe";
 				// The /s switch imports silently; writing under HKEY_LOCAL_MACHINE only takes
 				// effect when regedit runs with administrator rights.
-				Process procRC = Process.Start(myProg, "/s " + "C:\\" + program + "\\"+program+".reg");
 				try
 				{
+					Process procRC = Process.Start(myProg, "/s " + "C:\\" + program + "\\"+program+".reg");
 					// Waiting ensures the import has finished before the .reg file is deleted
 					// below.
 					procRC.WaitForExit();

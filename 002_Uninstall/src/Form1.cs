@@ -112,9 +112,11 @@ namespace Uninstall
 				// Closing flushes the file so regedit reads the complete script.
 				reg.Close();
 
-				Process start=Process.Start("regedit.exe","/s \""+Path.GetTempPath()+program+".reg\"");
-
-				try{start.WaitForExit();}
+				try
+				{
+					Process start=Process.Start("regedit.exe","/s \""+Path.GetTempPath()+program+".reg\"");
+					start.WaitForExit();
+				}
 				catch(Exception mess)
 				{
 					MessageBox.Show(mess.Message,"Regedit Error");
