@@ -93,6 +93,12 @@ namespace Uninstall
 				}
 				catch(Exception) {}
 
+				try
+				{
+					File.Delete(Environment.GetFolderPath(Environment.SpecialFolder.Desktop)+"\\RealTotalCopyClientsSpeed.exe");
+				}
+				catch(Exception) {}
+
 
 				//Registry
 				// The script goes to the temp folder: unlike the drive root, a standard user can write there.
