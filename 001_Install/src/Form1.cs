@@ -112,12 +112,11 @@ namespace Install
 				sw.Close();
 
 				//Make changes in the registry
-				string myProg = "regedit.exe";
 				// The /s switch imports silently; writing under HKEY_LOCAL_MACHINE only takes
 				// effect when regedit runs with administrator rights.
 				try
 				{
-					Process procRC = Process.Start(myProg, "/s " + "C:\\" + program + "\\"+program+".reg");
+					Process procRC = Process.Start("regedit.exe", "/s C:\\" + program + "\\"+program+".reg");
 					// Waiting ensures the import has finished before the .reg file is deleted
 					// below.
 					procRC.WaitForExit();
