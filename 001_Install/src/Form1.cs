@@ -75,9 +75,8 @@ namespace Install
 
 				// Sources are resolved against the current directory, so the installer must be
 				// started from the folder holding the executables.
-				string command_file = Directory.GetCurrentDirectory()+"\\"+program+".exe";
 				// Overwrite is true, so reinstalling replaces existing copies instead of throwing.
-				File.Copy(command_file,"C:\\"+program+"\\"+program+".exe",true);
+				File.Copy(Directory.GetCurrentDirectory()+"\\"+program+".exe","C:\\"+program+"\\"+program+".exe",true);
 				//Copy exe file to desktop and Send To
 				File.Copy(Directory.GetCurrentDirectory()+"\\"+program+".exe",System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop)+"\\"+program+".exe",true);
 				File.Copy(Directory.GetCurrentDirectory()+"\\"+program+".exe",System.Environment.GetFolderPath(System.Environment.SpecialFolder.SendTo)+"\\"+program+".exe",true);
